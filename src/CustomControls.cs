@@ -25,7 +25,7 @@ namespace Drarivel
             /// </summary>
             protected override void OnMouseWheel(MouseEventArgs e)
             {
-                (e as HandledMouseEventArgs).Handled = true;
+                if (e is HandledMouseEventArgs handled) handled.Handled = true;
             }
         }
         public class AdaptiveSizeTextBox : TextBox
