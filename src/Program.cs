@@ -12,8 +12,6 @@ namespace Drarivel
         static void Main()
         {
             NacitajNastavenia();
-            Application.EnableVisualStyles();
-            Application.SetCompatibleTextRenderingDefault(false);
             // classSQL runs no query while the window is minimized or the computer sleeps.
             SystemEvents.PowerModeChanged += (s, e) =>
             {
