@@ -13,7 +13,11 @@ namespace Drarivel
                 string name = this.Name;
                 name = this.Parent.Name;
                 // The text drawn is the parent control's name, not the label's own Text.
-                e.Graphics.DrawString(name, new Font("Tahoma", 10), Brushes.Black, 0, 0, new StringFormat(StringFormatFlags.DirectionVertical));
+                using (Font font = new Font("Tahoma", 10))
+                using (StringFormat format = new StringFormat(StringFormatFlags.DirectionVertical))
+                {
+                    e.Graphics.DrawString(name, font, Brushes.Black, 0, 0, format);
+                }
             }
         }
 
