@@ -23,23 +23,30 @@ namespace Drarivel
         {
             MyConnection = new MySqlConnection($"server={classUser.AppOptions.Host};database={classUser.AppOptions.Database}; User={classUser.AppOptions.LoginName};Password={classUser.AppOptions.Password};;");
             // The name is matched with LIKE and wildcards on both sides, so more than one form can
-            // match; only the first row returned is read.
-            MyCommand = new MySqlCommand("SELECT `DataSuboru`,(LENGTH (`DataSuboru`)) AS `size` FROM `tabformular` WHERE `NazovSuboru` LIKE CONCAT('%', @nazov, '%');", MyConnection);
+            // match; a form with exactly that name comes first, and only the first row is read.
+            MyCommand = new MySqlCommand("SELECT `DataSuboru`,(LENGTH (`DataSuboru`)) AS `size` FROM `tabformular` WHERE `NazovSuboru` LIKE CONCAT('%', @nazov, '%') ORDER BY `NazovSuboru` = @nazov DESC;", MyConnection);
             MyCommand.Parameters.AddWithValue("@nazov", _nazov);
             MyConnection.Open();
-            myData = MyCommand.ExecuteReader();
-            // The result of Read is not checked, so an empty result makes the next line throw.
-            myData.Read();
-            int size = Convert.ToInt32(myData[1]);
-            byte[] rawData = new byte[size];
-            // The copy length comes from the SQL LENGTH column, so it equals the byte count of the
-            // blob and fills rawData exactly.
-            Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
-            //zapis prepisu do pevneho disku
-            FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write);
-            file.Write(rawData, 0, rawData.Length);
-            MyConnection.Close();
-            file.Close();
+            try
+            {
+                myData = MyCommand.ExecuteReader();
+                // The result of Read is not checked, so an empty result makes the next line throw.
+                myData.Read();
+                int size = Convert.ToInt32(myData[1]);
+                byte[] rawData = new byte[size];
+                // The copy length comes from the SQL LENGTH column, so it equals the byte count of the
+                // blob and fills rawData exactly.
+                Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
+                //zapis prepisu do pevneho disku
+                using (FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write))
+                {
+                    file.Write(rawData, 0, rawData.Length);
+                }
+            }
+            finally
+            {
+                MyConnection.Close();
+            }
         }
 
         public static void SaveVykresToSQL(int _IDVyrobok, int _IndexVykresu, byte[] _VykresData)
@@ -53,8 +60,14 @@ namespace Drarivel
             MyCommand.Parameters["@IndexVykresu"].Value = _IndexVykresu;
             MyCommand.Parameters["@VykresData"].Value = _VykresData;
             MyConnection.Open();
-            MyCommand.ExecuteNonQuery();
-            MyConnection.Close();
+            try
+            {
+                MyCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                MyConnection.Close();
+            }
         }
 
         public static void ExportVykresToHDD(int _IDVyrobok, int _indexVykresu, string _filepath)
@@ -64,32 +77,41 @@ namespace Drarivel
             // the subquery picks the minimum index.
             MyCommand = new MySqlCommand("SELECT `VykresData`,(LENGTH (`VykresData`)) AS `size` FROM `tabvykres` WHERE `IDVyrobok` = " + _IDVyrobok.ToString() + " AND `IndexVykresu`= (SELECT min(`IndexVykresu`) FROM `tabvykres` WHERE `IDVyrobok` = " + _IDVyrobok.ToString() + ");", MyConnection);
             MyConnection.Open();
-            myData = MyCommand.ExecuteReader();
-            myData.Read();
-            int size = Convert.ToInt32(myData[1]);
-            byte[] rawData = new byte[size];
-            Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
-            //zapis vykresu do pevneho disku
-            RotateImage(ref rawData); //funkcia Otoci obrazok ak je na výšku
-            FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write);
-            file.Write(rawData, 0, rawData.Length);
-            MyConnection.Close();
-            file.Close();
+            try
+            {
+                myData = MyCommand.ExecuteReader();
+                myData.Read();
+                int size = Convert.ToInt32(myData[1]);
+                byte[] rawData = new byte[size];
+                Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
+                //zapis vykresu do pevneho disku
+                RotateImage(ref rawData); //funkcia Otoci obrazok ak je na výšku
+                using (FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write))
+                {
+                    file.Write(rawData, 0, rawData.Length);
+                }
+            }
+            finally
+            {
+                MyConnection.Close();
+            }
         }
 
         public static void RotateImage(ref byte[] _filedata)
         {
             // The bytes must decode as an image that System.Drawing can read, or FromStream
             // throws.
-            System.Drawing.Image image = System.Drawing.Image.FromStream(new MemoryStream(_filedata));
-            // A square or landscape image keeps its original bytes and format untouched.
-            if (image.Height > image.Width) //ak obrázok je NA výšku
+            using (System.Drawing.Image image = System.Drawing.Image.FromStream(new MemoryStream(_filedata)))
             {
-                image.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone); //rotuj o 90 stupnov
-                MemoryStream ms = new MemoryStream();
-                // A rotated image is always re-encoded as JPEG, whatever format it had before.
-                image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
-                _filedata = ms.ToArray();
+                // A square or landscape image keeps its original bytes and format untouched.
+                if (image.Height > image.Width) //ak obrázok je NA výšku
+                {
+                    image.RotateFlip(System.Drawing.RotateFlipType.Rotate90FlipNone); //rotuj o 90 stupnov
+                    MemoryStream ms = new MemoryStream();
+                    // A rotated image is always re-encoded as JPEG, whatever format it had before.
+                    image.Save(ms, System.Drawing.Imaging.ImageFormat.Jpeg);
+                    _filedata = ms.ToArray();
+                }
             }
         }
         public static void SaveFormToSQL(string _meno, byte[] _FormularData)
@@ -107,8 +129,14 @@ namespace Drarivel
             MyCommand.Parameters["@PoznamkaFormulara"].Value = inputContent;
 
             MyConnection.Open();
-            MyCommand.ExecuteNonQuery();
-            MyConnection.Close();
+            try
+            {
+                MyCommand.ExecuteNonQuery();
+            }
+            finally
+            {
+                MyConnection.Close();
+            }
         }
         public static System.Drawing.Image VykresZSQLDoPictureBox(int _IDVykresu)
         {
@@ -116,8 +144,9 @@ namespace Drarivel
             string sql = "SELECT `VykresData` FROM `tabvykres` WHERE `IDVykres` = " + _IDVykresu.ToString() + ";";
             _ = new DataTable();
             SQL(sql, out DataTable dt);
-            // Only the first row is used; if no drawing has this ID, Rows[0] throws.
-            return System.Drawing.Image.FromStream(new MemoryStream((byte[])dt.Rows[0]["VykresData"]));
+            // Only the first row is used; if no drawing has this ID, Rows[0] throws. While minimized
+            // or asleep no query runs and null is returned.
+            return dt == null ? null : System.Drawing.Image.FromStream(new MemoryStream((byte[])dt.Rows[0]["VykresData"]));
         }
 
         public static void SaveNakresToSQL(int _IDZiadanka, byte[] _NakresData)
@@ -132,13 +161,19 @@ namespace Drarivel
             MyCommand.Parameters["@IDZiadanka"].Value = _IDZiadanka;
             MyCommand.Parameters["@NakresData"].Value = _NakresData;
             MyConnection.Open();
-            // With null data only the delete above takes effect, which is how a sketch gets
-            // removed.
-            if (_NakresData != null) //ak some vlozil naksres, nie som vymazal nakres
+            try
             {
-                _ = MyCommand.ExecuteNonQuery();
+                // With null data only the delete above takes effect, which is how a sketch gets
+                // removed.
+                if (_NakresData != null) //ak some vlozil naksres, nie som vymazal nakres
+                {
+                    _ = MyCommand.ExecuteNonQuery();
+                }
             }
-            MyConnection.Close();
+            finally
+            {
+                MyConnection.Close();
+            }
         }
 
         /// <summary>
@@ -198,7 +233,7 @@ namespace Drarivel
             string command = Command.ToString();
             // Substring(0, 6) needs a command at least six characters long, or it throws.
             if (command.Substring(0, 6).ToUpper() == "SELECT")
-                if (!command.Contains("LIMIT"))
+                if (!command.ToUpper().Contains("LIMIT"))
                 {
                     if (command.EndsWith(";"))
                         command = command.Remove(command.Length - 1, 1) + " LIMIT " + classUser.LimitSqlPrikazu + ";";

@@ -24,9 +24,10 @@ namespace Drarivel.Tests
         static string NovySubor() => Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
 
         [Fact]
-        public void FormIsStoredWithTheTypedNoteAndExportedByPartOfItsName()
+        public void FormIsStoredWithTheTypedNoteAndExportedByItsNameOrPartOfIt()
         {
-            SqlTests.Db("DELETE FROM tabformular WHERE NazovSuboru = @p0", "ziadost-o-cenu.docx");
+            SqlTests.Db("DELETE FROM tabformular WHERE NazovSuboru LIKE @p0", "%ziadost-o-cenu.docx");
+            SqlTests.Db("INSERT INTO tabformular (NazovSuboru, DataSuboru) VALUES (@p0, @p1)", "stara-ziadost-o-cenu.docx", new byte[] { 1 });
             byte[] data = { 7, 8, 9 };
             var casovac = new Timer { Interval = 200 };
             casovac.Tick += (s, e) =>
@@ -40,12 +41,15 @@ namespace Drarivel.Tests
             casovac.Start();
             classSQL.SaveFormToSQL("ziadost-o-cenu.docx", data);
             casovac.Dispose();
-            string subor = NovySubor();
-            classSQL.ExportFormToHDD("o-cenu", subor);
+            string subor = NovySubor(), stara = NovySubor();
+            classSQL.ExportFormToHDD("ziadost-o-cenu.docx", subor);
+            classSQL.ExportFormToHDD("stara", stara);
 
             Assert.Equal("pre zakaznika", SqlTests.Db("SELECT PoznamkaFormulara FROM tabformular WHERE NazovSuboru = @p0", "ziadost-o-cenu.docx"));
             Assert.Equal(data, File.ReadAllBytes(subor));
+            Assert.Equal(new byte[] { 1 }, File.ReadAllBytes(stara));
             File.Delete(subor);
+            File.Delete(stara);
         }
 
         [Fact]
