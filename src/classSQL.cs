@@ -36,7 +36,7 @@ namespace Drarivel
                 byte[] rawData = new byte[size];
                 // The copy length comes from the SQL LENGTH column, so it equals the byte count of the
                 // blob and fills rawData exactly.
-                Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
+                Array.Copy((byte[])myData[0], rawData, size);
                 //zapis prepisu do pevneho disku
                 using (FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write))
                 {
@@ -83,7 +83,7 @@ namespace Drarivel
                 myData.Read();
                 int size = Convert.ToInt32(myData[1]);
                 byte[] rawData = new byte[size];
-                Array.Copy((byte[])myData[0], rawData, Convert.ToInt32((myData[1])));
+                Array.Copy((byte[])myData[0], rawData, size);
                 //zapis vykresu do pevneho disku
                 RotateImage(ref rawData); //funkcia Otoci obrazok ak je na výšku
                 using (FileStream file = new FileStream(_filepath, FileMode.CreateNew, FileAccess.Write))
@@ -140,9 +140,7 @@ namespace Drarivel
         }
         public static System.Drawing.Image VykresZSQLDoPictureBox(int _IDVykresu)
         {
-            PictureBox pb = new PictureBox();
             string sql = "SELECT `VykresData` FROM `tabvykres` WHERE `IDVykres` = " + _IDVykresu.ToString() + ";";
-            _ = new DataTable();
             SQL(sql, out DataTable dt);
             // Only the first row is used; if no drawing has this ID, Rows[0] throws. While minimized
             // or asleep no query runs and null is returned.
@@ -187,7 +185,6 @@ namespace Drarivel
 
             string connS = string.Format("server={0}; database={1}; user id={2}; password={3}; pooling={4}; default command timeout={5};",
                                                       classUser.AppOptions.Host, classUser.AppOptions.Database, classUser.AppOptions.LoginName, classUser.AppOptions.Password, false, "3000");
-            MariaDBConnection = new MySqlConnection(connS);
             try
             {
                 MariaDBConnection = new MySqlConnection(connS);
@@ -202,7 +199,6 @@ namespace Drarivel
                 {
                     connS = string.Format("server={0}; database={1}; user id={2}; password={3}; pooling={4}; default command timeout={5};",
                                                       classUser.AppOptions.Host, classUser.AppOptions.Database, classUser.AppOptions.LoginName, classUser.AppOptions.Password, false, "3000");
-                    MariaDBConnection = new MySqlConnection(connS);
                     try
                     {
                         MariaDBConnection = new MySqlConnection(connS);
@@ -228,9 +224,8 @@ namespace Drarivel
         /// A SELECT without LIMIT gets classUser.LimitSqlPrikazu appended, so results are capped by
         /// that row limit.
         /// </summary>
-        static void MariaDBCommand(string Command, bool Zistipocet)
+        static void MariaDBCommand(string command, bool Zistipocet)
         {
-            string command = Command.ToString();
             // Substring(0, 6) needs a command at least six characters long, or it throws.
             if (command.Substring(0, 6).ToUpper() == "SELECT")
                 if (!command.ToUpper().Contains("LIMIT"))
@@ -240,11 +235,10 @@ namespace Drarivel
                     else
                         command = command + " LIMIT " + classUser.LimitSqlPrikazu + ";";
                 }
-            Command = command;
             try
             {
                 DataTable dt = new DataTable();
-                MariaDBdataAdapter = new MySqlDataAdapter(Command, MariaDBConnection);
+                MariaDBdataAdapter = new MySqlDataAdapter(command, MariaDBConnection);
                 MariaDBCommandBuilder = new MySqlCommandBuilder(MariaDBdataAdapter);
                 // The adapter is only built here; the command runs only when Zistipocet fills dt
                 // to count the rows, so the callers run it a second time.
