@@ -224,7 +224,7 @@ namespace Drarivel
         /// A SELECT without LIMIT gets classUser.LimitSqlPrikazu appended, so results are capped by
         /// that row limit.
         /// </summary>
-        static void MariaDBCommand(string command, bool Zistipocet)
+        static void MariaDBCommand(string command, bool zistiPocet)
         {
             // Substring(0, 6) needs a command at least six characters long, or it throws.
             if (command.Substring(0, 6).ToUpper() == "SELECT")
@@ -240,9 +240,9 @@ namespace Drarivel
                 DataTable dt = new DataTable();
                 MariaDBdataAdapter = new MySqlDataAdapter(command, MariaDBConnection);
                 MariaDBCommandBuilder = new MySqlCommandBuilder(MariaDBdataAdapter);
-                // The adapter is only built here; the command runs only when Zistipocet fills dt
+                // The adapter is only built here; the command runs only when zistiPocet fills dt
                 // to count the rows, so the callers run it a second time.
-                if (Zistipocet)
+                if (zistiPocet)
                 {
                     MariaDBdataAdapter.Fill(dt);
                     intCelkovyPocetZazanmov = dt.Rows.Count;
@@ -291,12 +291,12 @@ namespace Drarivel
                 MariaDBCommand(_cmd, true);
                 // LAST_INSERT_ID is read on the same connection, because the value is kept per
                 // connection.
-                MySqlCommand myCommandArray = new MySqlCommand("SELECT LAST_INSERT_ID();", MariaDBConnection);
-                if (myCommandArray.Connection.State != ConnectionState.Open)
-                    myCommandArray.Connection.Open();
-                var _result = myCommandArray.ExecuteScalar();
-                if (_result != null)
-                    MariaDBLastIndex = Convert.ToInt32(_result);
+                MySqlCommand lastIndexCommand = new MySqlCommand("SELECT LAST_INSERT_ID();", MariaDBConnection);
+                if (lastIndexCommand.Connection.State != ConnectionState.Open)
+                    lastIndexCommand.Connection.Open();
+                var result = lastIndexCommand.ExecuteScalar();
+                if (result != null)
+                    MariaDBLastIndex = Convert.ToInt32(result);
                 else
                     MariaDBLastIndex = 0;
                 outLastIndex = MariaDBLastIndex;
