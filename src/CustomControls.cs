@@ -10,8 +10,7 @@ namespace Drarivel
         {
             protected override void OnPaint(PaintEventArgs e)
             {
-                string name = this.Name;
-                name = this.Parent.Name;
+                string name = this.Parent.Name;
                 // The text drawn is the parent control's name, not the label's own Text.
                 using (Font font = new Font("Tahoma", 10))
                 using (StringFormat format = new StringFormat(StringFormatFlags.DirectionVertical))
